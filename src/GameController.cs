@@ -254,6 +254,8 @@ public class GameController : MonoBehaviour
 
         buttonCheck.gameObject.SetActive(false);
         buttonCross.gameObject.SetActive(false);
+        buttonCheck.onClick.AddListener(ButtonCheckClicked);
+        buttonCross.onClick.AddListener(ButtonCrossClicked);
 
         if (mainCamera.aspect <= 0.5f)
         {

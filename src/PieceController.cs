@@ -36,7 +36,7 @@ public class PieceController : MonoBehaviour {
     /// </summary>
     void LateUpdate() {
         // gerakan ketika piece ditekan
-        if (GameController.instance.appState == GameController.AppState.Playing) {
+        if (GameController.instance.appState == GameController._APPSTATE_PLAY) {
             if (Input.GetMouseButtonDown(0)) {
                 Ray2D ray = new Ray2D(Camera.main.ScreenToWorldPoint(Input.mousePosition), Vector2.zero);
                 RaycastHit2D hit = Physics2D.Raycast(ray.origin, ray.direction);
