@@ -98,7 +98,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
         public int pixelWidth = 540;
         public int pixelHeight = 960;

@@ -344,7 +344,6 @@ namespace UnityEngine
     {
         public static float deltaTime;
         public static float timeScale = 1f;
-        public static float time => (float)Engine.time;
     }
 
     public static class Input
