@@ -122,6 +122,7 @@ public class GameController : MonoBehaviour
         "Bermain sambil belajar itu sangatlah menyenangkan."
     };
     private bool lastGameButtonState = false;
+    private int lastAppState = _APPSTATE_PLAY;
 
     //===[Gauge"]===
     public GameObject Gauge;
@@ -150,6 +151,9 @@ public class GameController : MonoBehaviour
 
     public void PauseGame()
     {
+        // The state before the pause is saved so that UnpauseGame restores it, e.g. a game over
+        // that is waiting or a board that is clearing stays so.
+        if (appState != _APPSTATE_PAUSE) lastAppState = appState;
         appState = _APPSTATE_PAUSE;
         // The check button's visibility is saved so that UnpauseGame restores it. The cross button
         // is restored to the same saved state.
@@ -170,7 +174,7 @@ public class GameController : MonoBehaviour
         buttonCross.gameObject.SetActive(lastGameButtonState);
         Time.timeScale = 1f;
         SoundController.instance.UnpauseSong();
-        appState = _APPSTATE_PLAY;
+        appState = lastAppState;
     }
 
     private void EmptyPieceQueue()
@@ -614,6 +618,9 @@ public class GameController : MonoBehaviour
 
     private IEnumerator PlopLetters()
     {
+        // The WAIT_ANIMATION state keeps the check button and taps out while the letters pop, so
+        // the word can't be counted twice.
+        appState = _APPSTATE_WAIT_ANIMATION;
         int points = 0;
         int totalPoints = 0;
         int bonusMultiplier = 0;
@@ -690,6 +697,8 @@ public class GameController : MonoBehaviour
         pieceSelectedList.Clear();
         wordToCheck = string.Empty;
         UpdateLabelWordToCheck();
+        // A stage-up's ResetBucket may have set NOTHING meanwhile; it resumes play itself.
+        if (appState == _APPSTATE_WAIT_ANIMATION) appState = _APPSTATE_PLAY;
     }
 
     private void ExplodingPieces(GameObject g)

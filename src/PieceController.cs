@@ -68,9 +68,13 @@ public class PieceController : MonoBehaviour {
                                 int itrAgain = GameController.instance.pieceSelectedList.Count - 1;
                                 while (itrAgain >= indexOf) {
                                     GameObject go = GameObject.Find(GameController.instance.pieceSelectedList[itrAgain]);
-                                    go.GetComponent<PieceController>().pieceSelected = false;
-                                    int nth = go.GetComponent<PieceController>().nthIndex;
-                                    go.GetComponent<SpriteRenderer>().sprite = GameController.instance.GetPieceSprite(nth, false);
+                                    // A selected piece that left the view is already destroyed;
+                                    // its name is still removed below.
+                                    if (go != null) {
+                                        go.GetComponent<PieceController>().pieceSelected = false;
+                                        int nth = go.GetComponent<PieceController>().nthIndex;
+                                        go.GetComponent<SpriteRenderer>().sprite = GameController.instance.GetPieceSprite(nth, false);
+                                    }
                                     GameController.instance.pieceSelectedList.RemoveAt(itrAgain);
                                     itrAgain -= 1;
                                 }

@@ -154,10 +154,14 @@ public class GameTests
         Assert.Equal("pieces_dark_10", p[0].GetComponent<SpriteRenderer>().sprite.name);
         Select(p[1], p[2], p[3]);
         Assert.Equal(("KATA", "4"), (Shown("LabelWordToCheck"), Shown("LabelWordPoints")));
+        // The last selected letter drifts out of view and is destroyed.
+        p[3].transform.position = new Vector3(0f, -20f, 0f);
+        Host.Wait(0f);
+        Assert.True(p[3] == null);
 
         Tap(p[1]);
         Assert.Equal(("K", "1"), (Shown("LabelWordToCheck"), Shown("LabelWordPoints")));
-        Assert.Equal(new[] { true, false, false, false }, p.Select(x => x.pieceSelected));
+        Assert.Equal(new[] { true, false, false }, p.Take(3).Select(x => x.pieceSelected));
         Assert.Equal("pieces_0", p[1].GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(new[] { p[0].name }, Game.pieceSelectedList);
     }
@@ -178,6 +182,8 @@ public class GameTests
         PieceController[] word = Put("buku");
         Select(word);
         int time = Number("TextTimeCounter");
+        Host.Press("ButtonCheck");
+        // A second press while the letters pop doesn't count the word again.
         Host.Press("ButtonCheck");
         Assert.Equal(time + 8, Number("TextTimeCounter"));
         Assert.Equal(1, Number("TextWordCounter"));
