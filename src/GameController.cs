@@ -523,7 +523,8 @@ public class GameController : MonoBehaviour
         }
 
         FillBucket();
-        appState = _APPSTATE_PLAY;
+        // A word still popping keeps its selection; PlopLetters then resumes play when it ends.
+        appState = pieceSelectedList.Count > 0 ? _APPSTATE_WAIT_ANIMATION : _APPSTATE_PLAY;
     }
 
     public void FillBucket()
@@ -675,8 +676,9 @@ public class GameController : MonoBehaviour
 
 
                 Destroy(g.transform.root.gameObject);
-                // Each removed letter gets one replacement queued in its own column.
-                QueueAFallingPiece(x);
+                // Each removed letter gets one replacement queued in its own column, unless a
+                // stage-up's ResetBucket has already untagged it, as its FillBucket refills it.
+                if (g.tag == "Piece") QueueAFallingPiece(x);
                 // Letters pop one at a time. Scoring and clearing the selection happen only after
                 // the whole loop, so the selection stays in place until then.
                 yield return new WaitForSeconds(0.05f);

@@ -218,15 +218,18 @@ public class GameTests
         for (int i = 1; i <= 9; i++) PlayWord("api");
         Assert.Equal(1, Game.stage);
         string[] before = OnBoard().Select(p => p.name).ToArray();
-        Select(Put("api"));
+        Select(Put("jembatan"));
         Host.Press("ButtonCheck");
         Assert.Equal(2, Game.stage);
         Assert.Equal("2", Shown("TextEarthquakeCounter"));
         Assert.Equal("backgrounds3_1", Game.wallpaper.GetComponent<SpriteRenderer>().sprite.name);
-        string[] seen = Enumerable.Range(0, 150).SelectMany(_ => { Host.Wait(0f); return Messages(); }).Distinct().ToArray();
-        Assert.Equal(new[] { "Waktu +3", "Skor +100 poin", "Waktu +25", "Gampa +1" }, seen);
+        // At 90 frames a second the board clears before a long word has popped; pressing check
+        // again meanwhile doesn't count the word twice.
+        string[] seen = Enumerable.Range(0, 150).SelectMany(_ => { GameObject.Find("ButtonCheck")?.GetComponent<Button>().onClick.Invoke(); Engine.RunFrame(1f / 90f); return Messages(); }).Distinct().ToArray();
+        Assert.Equal(new[] { "Waktu +24", "Skor +100 poin", "Waktu +25", "Gampa +1" }, seen);
+        Assert.Equal(10, Number("TextWordCounter"));
         Host.Wait(1.5f);
-        Assert.Equal(10 * 3 + 100, Number("TextScore"));
+        Assert.Equal(9 * 3 + 8 + 100, Number("TextScore"));
         Assert.Equal(25, OnBoard().Length);
         Assert.Empty(OnBoard().Select(p => p.name).Intersect(before));
 
