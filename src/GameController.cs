@@ -1002,7 +1002,7 @@ public class GameController : MonoBehaviour
         textTimeCounter.text = cycleRemaining.ToString();
         // This gives a fill from 0 to 1. cycleRemainingMax is set on restart and after each bonus,
         // so it is non-zero once a game has started.
-        Gauge.GetComponent<Image>().fillAmount = (float)cycleRemaining / (float)cycleRemainingMax;
+        Gauge.GetComponent<Image>().fillAmount = (float)cycleRemaining / cycleRemainingMax;
     }
 
     public void UpdateWordCounter()
@@ -1092,7 +1092,7 @@ public class GameController : MonoBehaviour
     public void ResetRecords()
     {
         PlayerPrefs.SetInt("highscore", 0);
-        PlayerPrefs.SetFloat("longestplay", (float)0f);
+        PlayerPrefs.SetFloat("longestplay", 0f);
         PlayerPrefs.SetInt("mostword", 0);
         PlayerPrefs.SetString("longestword", string.Empty);
         PlayerPrefs.Save();
