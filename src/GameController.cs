@@ -504,7 +504,7 @@ public class GameController : MonoBehaviour
                     int x = g.GetComponent<PieceController>().positionX;
                     int y = (int)g.transform.position.y;
 
-                    GameObject explode = Instantiate(animationPlop, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(animationPlop, new Vector2(x, y), Quaternion.identity);
                     // Pieces are untagged so that tag searches and the bomb's raycast check ignore
                     // them. With the collider disabled they fall out through the board.
                     g.tag = "Untagged";
@@ -788,7 +788,7 @@ public class GameController : MonoBehaviour
                     int x = g.GetComponent<PieceController>().positionX;
                     int y = (int)g.transform.position.y;
 
-                    GameObject explode = Instantiate(animationPlop, new Vector2(x, y), Quaternion.identity);
+                    Instantiate(animationPlop, new Vector2(x, y), Quaternion.identity);
                     g.tag = "Untagged";
                     g.GetComponent<BoxCollider2D>().enabled = false;
                     g.GetComponent<BoxCollider2D>().isTrigger = true;
