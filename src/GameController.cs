@@ -124,7 +124,7 @@ public class GameController : MonoBehaviour
     private bool lastGameButtonState = false;
     private int lastAppState = _APPSTATE_PLAY;
 
-    //===[Gauge"]===
+    //===[Gauge]===
     public GameObject Gauge;
     /// <summary>
     /// This value sets the starting time units, and it is also added again on every stage-up.
